@@ -73,6 +73,7 @@ namespace SkyDiver
             {
                 return;
             }
+            WingsRotation();
 
             switch (currentState)
             {

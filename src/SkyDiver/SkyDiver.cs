@@ -463,6 +463,7 @@ namespace SkyDiver
                 horizontalValue = .25f;
             }
             HorizontalAnimation(x);
+            VerticalAnimation(y);
 
             angleY = transform.eulerAngles.y;
             // Tilt is proportional: full stick with tiltAngle 10 gives a 10° roll or pitch. The

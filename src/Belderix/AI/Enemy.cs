@@ -26,7 +26,7 @@ namespace Belderix.AI
         Vector3 startPostion;
         Vector3 endPosition;
         GameObject dead;
-        static bool isValueSet = false;
+        bool isValueSet = false;
         float knifeDistance = 4f;
 
         #region Hitpoint
@@ -505,8 +505,8 @@ namespace Belderix.AI
         {
             if (healthText != null)
             {
-                // isValueSet is static, so the start and end positions are captured once, by the
-                // first enemy of any instance that takes damage, and are never captured again.
+                // isValueSet belongs to each enemy, so every enemy captures its own start and end
+                // positions the first time it takes damage, and keeps them for later hits.
                 if (!isValueSet)
                 {
                     isValueSet = true;

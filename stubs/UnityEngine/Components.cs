@@ -1,0 +1,83 @@
+// Stand-in for Unity's Animator, AudioSource, AudioClip, Sprite, TextMesh, LineRenderer and ParticleSystem:
+// state is kept, nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>Parameters are kept; no clips play.</summary>
+    public class Animator : Behaviour
+    {
+        [NonSerialized] readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public IReadOnlyDictionary<string, object> Parameters => values;
+
+        public void SetBool(string name, bool value) => values[name] = value;
+        public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
+        public void SetFloat(string name, float value) => values[name] = value;
+        public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0f;
+        public void SetInteger(string name, int value) => values[name] = value;
+        public int GetInteger(string name) => values.TryGetValue(name, out object v) && v is int i ? i : 0;
+        public void SetTrigger(string name) => values[name] = true;
+        public void ResetTrigger(string name) => values[name] = false;
+    }
+
+    /// <summary>A blank placeholder for a sound; the host makes them with a name.</summary>
+    public class AudioClip : Object
+    {
+        public AudioClip(string name) { this.name = name; }
+    }
+
+    /// <summary>A blank placeholder for a picture; the host makes them with a name.</summary>
+    public class Sprite : Object
+    {
+        public Sprite(string name) { this.name = name; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool mute;
+        public bool loop;
+        public float volume = 1;
+        [NonSerialized] bool playing;
+        [NonSerialized] AudioClip lastOneShot;
+
+        public bool isPlaying => playing;
+        public void Play() => playing = clip != null;
+        public void Pause() => playing = false;
+        public void Stop() => playing = false;
+        public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+    }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+    }
+
+    public class LineRenderer : Component
+    {
+        public int positionCount = 2;
+        public Vector3[] positions = new Vector3[2];
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index >= positions.Length) Array.Resize(ref positions, index + 1);
+            positions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index) => positions[index];
+    }
+
+    /// <summary>Alive for its duration after it is enabled or played.</summary>
+    public class ParticleSystem : Component
+    {
+        public float duration = 1;
+        [NonSerialized] double playedAt = double.NegativeInfinity;
+
+        public void Play() => playedAt = Engine.time;
+        public void Stop() => playedAt = double.NegativeInfinity;
+        public bool IsAlive(bool withChildren = true) => Engine.time < playedAt + duration;
+        internal override void OnEngineEnable() => Play();
+    }
+}
