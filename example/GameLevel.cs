@@ -215,6 +215,7 @@ public static class GameLevel
 
         Item("KeyPickup", arena, inventory.getCurrentDetail(InventoryType.LockKey), 2, 3);
         Item("KnifePickup", arena, inventory.getCurrentDetail(InventoryType.Knife), -2, 3);
+        Item("HealthPickup", arena, inventory.getCurrentDetail(InventoryType.Health), 4, 3);
         GameObject drink = Item("DrinkPickup", arena, inventory.getCurrentDetail(InventoryType.Drinks), 0, 5);
         Add<Rotating>(drink, "rotationSpeed", new Vector3(0, 90, 0));
 
@@ -251,7 +252,7 @@ public static class GameLevel
         go.AddComponent<NavMeshAgent>();
         go.AddComponent<AudioSource>();
         TextMesh health = Make(name + "Health", go, false, 0, 2.2f, 0).AddComponent<TextMesh>();
-        Add<Enemy>(go, "currentBehavior", behaviour, "healthText", health, "hitSound", new AudioClip("Hit"), "deathSound", new AudioClip("Death"),
+        Add<Enemy>(go, "currentBehavior", behaviour, "damage", 1f, "knifeDamage", 5f, "grenadeDamage", 10f, "healthText", health, "hitSound", new AudioClip("Hit"), "deathSound", new AudioClip("Death"),
             "onDeathDropList", new List<InventoryType> { InventoryType.Drinks, InventoryType.Health, InventoryType.Grenade },
             "bodyParts", new List<GameObject> { Make("Head", go), Make("Helmet", go, helmet), Make("Body", go) });
     }

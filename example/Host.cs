@@ -50,23 +50,30 @@ public class Host
 
     static GameObject Object(string name) => Engine.Find(name) ?? throw new ArgumentException("no object named " + name);
 
-    /// <summary>A public method of a component of the object, or of the GameObject itself.</summary>
+    /// <summary>
+    /// A public method of a component of the object, or of the GameObject itself, whose parameters
+    /// take the words; words past the last parameter join it when it is a string.
+    /// </summary>
     void Call(GameObject go, string methodName, string[] args)
     {
         foreach (object target in go.GetComponents<Component>().Cast<object>().Append(go))
         {
-            foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name == methodName))
             {
                 ParameterInfo[] parameters = method.GetParameters();
-                if (method.Name != methodName || args.Length > parameters.Length
-                    || parameters.Skip(args.Length).Any(p => !p.IsOptional)) continue;
-                object[] values = parameters.Select((p, i) => i < args.Length ? Inspector.Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+                string[] words = args;
+                if (parameters.Length > 0 && args.Length > parameters.Length && parameters[^1].ParameterType == typeof(string))
+                    words = args.Take(parameters.Length - 1).Append(string.Join(" ", args.Skip(parameters.Length - 1))).ToArray();
+                if (words.Length > parameters.Length || parameters.Skip(words.Length).Any(p => !p.IsOptional)) continue;
+                object[] values;
+                try { values = parameters.Select((p, i) => i < words.Length ? Inspector.Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray(); }
+                catch (Exception e) when (e is FormatException || e is ArgumentException) { continue; }
                 object result = method.Invoke(target, values);
                 if (method.ReturnType != typeof(void)) output.WriteLine(methodName + " = " + Format(result));
                 return;
             }
         }
-        throw new ArgumentException("no method " + methodName + " on " + go.name);
+        throw new ArgumentException("no method " + methodName + " taking those arguments on " + go.name);
     }
 
     /// <summary>The first component that has a field of that name takes the value.</summary>

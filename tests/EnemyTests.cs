@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.Linq;
+using Belderix.AI;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests
+{
+    static GameScene Arena(string enemyOff) =>
+        new GameScene().Soldier().Run("call EnemyBomb SetActive false", "call " + enemyOff + " SetActive false");
+
+    static FPSPlayer Player(GameScene game) => game.Get<FPSPlayer>("Player");
+
+    [Fact]
+    public void StationaryEnemyTakesCoverAndFiresAtThePlayer()
+    {
+        GameScene game = Arena("Enemy2").Run("wait 8");
+        Enemy enemy = game.Get<Enemy>("Enemy1");
+        Assert.Equal(game.Object("Cover1").transform.position, enemy.transform.position);
+        Assert.True(game.Get<CoverPoint>("Cover1").inCover);
+        Assert.Contains("Cover available", game.Output);
+        Assert.True(Player(game).hitPoints < 100);
+    }
+
+    [Fact]
+    public void StationaryEnemyReloadsInCoverAndThrowsAGrenade()
+    {
+        GameScene game = Arena("Enemy2").Run("wait 20");
+        string output = game.Output;
+        Assert.True(output.IndexOf("reload") < output.IndexOf("cover") && output.IndexOf("cover") < output.IndexOf("grenade"));
+        Assert.True(game.Get<Animator>("Enemy1").GetBool("Throw"));
+    }
+
+    [Fact]
+    public void StationaryEnemyTakesTheKnifeUpClose()
+    {
+        GameScene game = Arena("Enemy2").Run("wait 3");
+        game.Object("Player").transform.position = game.Object("Enemy1").transform.position + new Vector3(0, 0, 2);
+        game.Run("wait 4");
+        Assert.Contains("Switch Weapon", game.Output);
+        Assert.Equal(2, game.Get<Animator>("Enemy1").GetInteger("ArmsState"));
+        Assert.True(game.Get<Animator>("Enemy1").GetBool("Stab"));
+    }
+
+    [Fact]
+    public void AggressiveEnemyPatrolsUntilAlertThenFires()
+    {
+        GameScene game = new GameScene("wait 0.1", "call Player SetActive true");
+        game.Object("Player").transform.position = new Vector3(0, 0, -60);
+        Vector3 start = game.Object("Enemy2").transform.position;
+        game.Run("call Arena SetActive true", "call EnemyBomb SetActive false", "call Enemy1 SetActive false", "wait 5");
+        Assert.Equal(AI.State.PETROL, game.Field<AI.State>(game.Get<Enemy>("Enemy2"), "currentState"));
+        Assert.True(game.Get<Animator>("Enemy2").GetBool("Walk"));
+        Assert.NotEqual(start, game.Object("Enemy2").transform.position);
+        Assert.Equal(100f, Player(game).hitPoints);
+
+        game.Object("Player").transform.position = new Vector3(0, 0, 6);
+        game.Run("wait 5");
+        Assert.True(game.Get<Animator>("Enemy2").GetBool("Fire"));
+        Assert.True(Player(game).hitPoints < 100);
+    }
+
+    [Fact]
+    public void DamageToZeroLeavesARagdollWithDropsAndCountsTheKill()
+    {
+        GameScene game = Arena("Enemy2").Run("call Enemy1 ApplyDamage 30 Enemy1 Player", "wait 0.1");
+        Assert.Equal("-30", game.Get<TextMesh>("Enemy1Health").text);
+        Assert.True(game.Object("Enemy1Health").activeSelf);
+        Assert.True(game.Get<Animator>("Enemy1").GetBool("Hit"));
+
+        Vector3 at = game.Object("Enemy1").transform.position;
+        GameObject enemy = game.Object("Enemy1");
+        game.Run("call Enemy1 ApplyDamage 70 Enemy1 Player", "wait 0.02");
+        Assert.True(enemy == null);
+        GameObject ragdoll = game.Object("EnemyRagdoll(Clone)");
+        Assert.True(ragdoll.activeSelf);
+        Assert.True(Vector3.Distance(at, ragdoll.transform.position) < 0.5f);
+        List<Transform> parts = Enumerable.Range(0, ragdoll.transform.childCount).Select(ragdoll.transform.GetChild).ToList();
+        Assert.All(parts, part => Assert.True(part.gameObject.activeSelf));
+        Assert.InRange(Engine.Objects.Count(o => o.name.StartsWith("Pickup") && o.GetComponent<Inventoryy.InventoryItem>() != null), 1, 2);
+        Assert.Equal("01 Killed", game.Text("KillCount"));
+    }
+
+    [Fact]
+    public void RagdollShowsOnlyTheBodyPartsTheEnemyWore()
+    {
+        GameScene game = Arena("Enemy1").Run("call Enemy2 ApplyDamage 100 Enemy2 Player", "wait 0.02");
+        Transform ragdoll = game.Object("EnemyRagdoll(Clone)").transform;
+        Dictionary<string, bool> parts = Enumerable.Range(0, ragdoll.childCount).Select(ragdoll.GetChild)
+            .ToDictionary(t => t.name, t => t.gameObject.activeSelf);
+        Assert.Equal(new Dictionary<string, bool> { ["Head"] = true, ["Helmet"] = false, ["Body"] = true }, parts);
+    }
+
+    [Fact]
+    public void DropsAreOneToOneLessThanTheListAndNeverRepeat()
+    {
+        HashSet<int> counts = new HashSet<int>();
+        for (int seed = 0; seed < 8; seed++)
+        {
+            GameScene game = Arena("Enemy2");
+            UnityEngine.Random.InitState(seed);
+            game.Run("call Enemy1 ApplyDamage 100 Enemy1 Player", "wait 0.02");
+            List<string> drops = Engine.Objects.Where(o => o.name.StartsWith("Pickup") && o.transform.parent == null).Select(o => o.name).ToList();
+            Assert.InRange(drops.Count, 1, 2);
+            Assert.Equal(drops.Count, drops.Distinct().Count());
+            counts.Add(drops.Count);
+        }
+        Assert.Equal(2, counts.Count);
+    }
+
+    [Fact]
+    public void AlertComesWithDistanceOrAHitAndNeedsAnActivePlayer()
+    {
+        GameScene game = Arena("Enemy2");
+        Enemy enemy = game.Get<Enemy>("Enemy2");
+        game.Object("Player").transform.position = new Vector3(0, 0, -60);
+        Assert.False(enemy.IsAlert());
+        game.Object("Player").transform.position = new Vector3(0, 0, 5);
+        Assert.True(enemy.IsAlert());
+        game.Run("call Player SetActive false");
+        Assert.False(enemy.IsAlert());
+        game.Object("Player").transform.position = new Vector3(0, 0, -60);
+        game.Run("call Enemy2 ApplyDamage 10 Enemy2 Player");
+        Assert.True(enemy.IsAlert());
+    }
+
+    [Fact]
+    public void EachEnemysDamageNumberRisesAboveItsOwnHead()
+    {
+        GameScene game = new GameScene().Soldier().Run("call EnemyBomb SetActive false", "call Enemy1 ApplyDamage 10 Enemy1 Player", "wait 1.2");
+        Vector3 head = game.Object("Enemy2Health").transform.localPosition;
+        game.Run("call Enemy2 ApplyDamage 10 Enemy2 Player", "wait 0.5");
+        Vector3 rising = game.Object("Enemy2Health").transform.localPosition;
+        Assert.Equal(head.x, rising.x, 3);
+        Assert.InRange(rising.y, head.y + 0.3f, head.y + 0.7f);
+        game.Run("wait 0.7");
+        Assert.False(game.Object("Enemy2Health").activeSelf);
+    }
+}
