@@ -108,7 +108,8 @@ public static class GameLevel
         Inspector.Set(failed, "msgText", Label("FailedMessage", failedObject));
         Press("FailedRestart", failedObject, failed.Restart);
         Press("FailedMenu", failedObject, failed.Menu);
-        GameObject defusePopup = Make("DefusePopup", hudObject, false);
+        GameObject defuseButton = Make("DefuseButton", hudObject, false);
+        GameObject defusePopup = Make("DefusePopup", defuseButton);
         Label("DefuseText", defusePopup);
         GameObject timer = Make("Timer", hudObject, false);
         Inspector.Set(hud, "Pausepopup", pause);
@@ -119,7 +120,7 @@ public static class GameLevel
         Inspector.Set(hud, "leftCoverButton", Press("LeftCover", hudObject, hud.OnLeftCoverButtonClick).gameObject);
         Inspector.Set(hud, "rightCoverButton", Press("RightCover", hudObject, hud.OnRightCoverButtonClick).gameObject);
         Inspector.Set(hud, "hideOnThirstAlert", new List<GameObject> { Press("SprintButton", hudObject, hud.OnSprintButtonClick).gameObject, Make("FireButton", hudObject) });
-        Inspector.Set(hud, "defuseButton", Make("DefuseButton", hudObject, false));
+        Inspector.Set(hud, "defuseButton", defuseButton);
         Inspector.Set(hud, "defusePopup", defusePopup);
         Inspector.Set(hud, "defuseProgress", Picture("DefuseProgress", defusePopup));
         Inspector.Set(hud, "TimerObject", timer);
