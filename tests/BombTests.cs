@@ -4,15 +4,12 @@ using Xunit;
 
 public class BombTests
 {
-    static GameScene Quiet(string bombOff) =>
-        new GameScene().Soldier().Run("call " + bombOff + " SetActive false", "call Enemy1 SetActive false", "call Enemy2 SetActive false");
-
     static bool HasBomb => SelnoRel.GameController.Instance.gameData.HasBomb;
 
     [Fact]
     public void FullHoldPlantsABombAtThePointThatCountsDownAndBlasts()
     {
-        GameScene game = Quiet("EnemyBomb").Run("call PlantPoint ShowButton true");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call PlantPoint ShowButton true");
         Assert.Equal("bombPlantingIcon", game.Get<UnityEngine.UI.Image>("GenericButton").sprite.name);
         Assert.False(game.Object("PlantButton").activeSelf);
         game.Run("click GenericButton", "call BombPlanting OnPlantingButtonClick true", "wait 1");
@@ -47,7 +44,7 @@ public class BombTests
     [Fact]
     public void EarlyReleaseLeavesNoBomb()
     {
-        GameScene game = Quiet("EnemyBomb").Run("call PlantPoint ShowButton true", "click GenericButton",
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call PlantPoint ShowButton true", "click GenericButton",
             "call BombPlanting OnPlantingButtonClick true", "wait 2", "call BombPlanting OnPlantingButtonClick false");
         Assert.Equal("00 %", game.Text("PlantPercent"));
         game.Run("wait 5");
@@ -58,7 +55,7 @@ public class BombTests
     [Fact]
     public void HeldDefuseStopsTheEnemyBombAndAnEarlyReleaseDoesNot()
     {
-        GameScene game = Quiet("PlayerBomb").Run("call EnemyBomb ShowButton true");
+        GameScene game = GameScene.Landed("PlayerBomb", "Enemy1", "Enemy2").Run("call EnemyBomb ShowButton true");
         PlantedBombBehaviour bomb = game.Get<PlantedBombBehaviour>("EnemyBomb");
         Assert.True(game.Object("DefuseButton").activeSelf);
         game.Run("call HUD OnDefuseButtonClick true", "wait 3", "call HUD OnDefuseButtonClick false", "wait 0.1");
@@ -83,7 +80,7 @@ public class BombTests
     [Fact]
     public void EnemyBombBlastsWhenTheDefuseComesTooLate()
     {
-        GameScene game = Quiet("PlayerBomb").Run("wait 25", "call EnemyBomb ShowButton true", "call HUD OnDefuseButtonClick true");
+        GameScene game = GameScene.Landed("PlayerBomb", "Enemy1", "Enemy2").Run("wait 25", "call EnemyBomb ShowButton true", "call HUD OnDefuseButtonClick true");
         game.Object("Player").transform.position = new Vector3(7, 0, 4);
         game.Run("wait 6");
         Assert.False(game.Object("EnemyBomb").activeSelf);
@@ -94,7 +91,7 @@ public class BombTests
     [Fact]
     public void WithoutTheBombOrTheKitThePopUpShows()
     {
-        GameScene game = Quiet("PlayerBomb").Run("set GameController gameData._data.hasDefuseKit false", "call EnemyBomb ShowButton true", "wait 0.1");
+        GameScene game = GameScene.Landed("PlayerBomb", "Enemy1", "Enemy2").Run("set GameController gameData._data.hasDefuseKit false", "call EnemyBomb ShowButton true", "wait 0.1");
         Assert.Equal("Don't have Defuse Kit", game.Text("PopUpHeading"));
         Assert.False(game.Object("DefuseButton").activeSelf);
         game.Run("click PopUpNo", "set GameController gameData._data.hasBomb false", "call PlantPoint ShowButton true", "wait 0.1");
@@ -107,7 +104,7 @@ public class BombTests
     [Fact]
     public void UnplantedBombIgnoresDefuseBomb()
     {
-        GameScene game = Quiet("EnemyBomb").Run("call PlayerBomb DefuseBomb");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call PlayerBomb DefuseBomb");
         PlantedBombBehaviour bomb = game.Get<PlantedBombBehaviour>("PlayerBomb");
         Assert.False(bomb.isDefuse);
         Assert.False(game.Get<AudioSource>("PlayerBomb").mute);

@@ -6,15 +6,12 @@ using Xunit;
 
 public class EnemyTests
 {
-    static GameScene Arena(string enemyOff) =>
-        new GameScene().Soldier().Run("call EnemyBomb SetActive false", "call " + enemyOff + " SetActive false");
-
     static FPSPlayer Player(GameScene game) => game.Get<FPSPlayer>("Player");
 
     [Fact]
     public void StationaryEnemyTakesCoverAndFiresAtThePlayer()
     {
-        GameScene game = Arena("Enemy2").Run("wait 8");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy2").Run("wait 8");
         Enemy enemy = game.Get<Enemy>("Enemy1");
         Assert.Equal(game.Object("Cover1").transform.position, enemy.transform.position);
         Assert.True(game.Get<CoverPoint>("Cover1").inCover);
@@ -25,7 +22,7 @@ public class EnemyTests
     [Fact]
     public void StationaryEnemyReloadsInCoverAndThrowsAGrenade()
     {
-        GameScene game = Arena("Enemy2").Run("wait 20");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy2").Run("wait 20");
         string output = game.Output;
         Assert.True(output.IndexOf("reload") < output.IndexOf("cover") && output.IndexOf("cover") < output.IndexOf("grenade"));
         Assert.True(game.Get<Animator>("Enemy1").GetBool("Throw"));
@@ -34,7 +31,7 @@ public class EnemyTests
     [Fact]
     public void StationaryEnemyTakesTheKnifeUpClose()
     {
-        GameScene game = Arena("Enemy2").Run("wait 3");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy2").Run("wait 3");
         game.Object("Player").transform.position = game.Object("Enemy1").transform.position + new Vector3(0, 0, 2);
         game.Run("wait 4");
         Assert.Contains("Switch Weapon", game.Output);
@@ -63,7 +60,7 @@ public class EnemyTests
     [Fact]
     public void DamageToZeroLeavesARagdollWithDropsAndCountsTheKill()
     {
-        GameScene game = Arena("Enemy2").Run("call Enemy1 ApplyDamage 30 Enemy1 Player", "wait 0.1");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy2").Run("call Enemy1 ApplyDamage 30 Enemy1 Player", "wait 0.1");
         Assert.Equal("-30", game.Get<TextMesh>("Enemy1Health").text);
         Assert.True(game.Object("Enemy1Health").activeSelf);
         Assert.True(game.Get<Animator>("Enemy1").GetBool("Hit"));
@@ -84,7 +81,7 @@ public class EnemyTests
     [Fact]
     public void RagdollShowsOnlyTheBodyPartsTheEnemyWore()
     {
-        GameScene game = Arena("Enemy1").Run("call Enemy2 ApplyDamage 100 Enemy2 Player", "wait 0.02");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1").Run("call Enemy2 ApplyDamage 100 Enemy2 Player", "wait 0.02");
         Transform ragdoll = game.Object("EnemyRagdoll(Clone)").transform;
         Dictionary<string, bool> parts = Enumerable.Range(0, ragdoll.childCount).Select(ragdoll.GetChild)
             .ToDictionary(t => t.name, t => t.gameObject.activeSelf);
@@ -97,7 +94,7 @@ public class EnemyTests
         HashSet<int> counts = new HashSet<int>();
         for (int seed = 0; seed < 8; seed++)
         {
-            GameScene game = Arena("Enemy2");
+            GameScene game = GameScene.Landed("EnemyBomb", "Enemy2");
             UnityEngine.Random.InitState(seed);
             game.Run("call Enemy1 ApplyDamage 100 Enemy1 Player", "wait 0.02");
             List<string> drops = Engine.Objects.Where(o => o.name.StartsWith("Pickup") && o.transform.parent == null).Select(o => o.name).ToList();
@@ -111,7 +108,7 @@ public class EnemyTests
     [Fact]
     public void AlertComesWithDistanceOrAHitAndNeedsAnActivePlayer()
     {
-        GameScene game = Arena("Enemy2");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy2");
         Enemy enemy = game.Get<Enemy>("Enemy2");
         game.Object("Player").transform.position = new Vector3(0, 0, -60);
         Assert.False(enemy.IsAlert());
@@ -127,7 +124,7 @@ public class EnemyTests
     [Fact]
     public void EachEnemysDamageNumberRisesAboveItsOwnHead()
     {
-        GameScene game = new GameScene().Soldier().Run("call EnemyBomb SetActive false", "call Enemy1 ApplyDamage 10 Enemy1 Player", "wait 1.2");
+        GameScene game = GameScene.Landed("EnemyBomb").Run("call Enemy1 ApplyDamage 10 Enemy1 Player", "wait 1.2");
         Vector3 head = game.Object("Enemy2Health").transform.localPosition;
         game.Run("call Enemy2 ApplyDamage 10 Enemy2 Player", "wait 0.5");
         Vector3 rising = game.Object("Enemy2Health").transform.localPosition;

@@ -40,4 +40,12 @@ public class GameScene
 
     /// <summary>After landing: the soldier and the arena on, as the dive leaves them.</summary>
     public GameScene Soldier() => Run("wait 0.1", "call Player SetActive true", "call Arena SetActive true", "wait 0.1");
+
+    /// <summary>After landing, with the named arena objects off for the jobs that don't need them.</summary>
+    public static GameScene Landed(params string[] off)
+    {
+        GameScene game = new GameScene().Soldier();
+        foreach (string name in off) game.Run("call " + name + " SetActive false");
+        return game;
+    }
 }

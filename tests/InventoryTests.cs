@@ -5,12 +5,10 @@ using Xunit;
 
 public class InventoryTests
 {
-    static GameScene Quiet() => new GameScene().Soldier().Run("call EnemyBomb SetActive false", "call Enemy1 SetActive false", "call Enemy2 SetActive false");
-
     [Fact]
     public void PickingUpTheKeyLetsTheDoorsButtonShow()
     {
-        GameScene game = Quiet().Run("call Door ShowButton true", "wait 0.1");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call Door ShowButton true", "wait 0.1");
         Assert.False(game.Object("GenericButton").activeSelf);
         Assert.Equal("Don't have Key", game.Text("PopUpHeading"));
 
@@ -28,7 +26,7 @@ public class InventoryTests
     [Fact]
     public void UsingAWeaponSlotArmsThePlayerWithThatSlotAndRounds()
     {
-        GameScene game = Quiet().Run("call KnifePickup Add", "wait 0.02", "click InventoryButton");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call KnifePickup Add", "wait 0.02", "click InventoryButton");
         Assert.True(game.Object("InventoryPanel").activeSelf);
         game.Run("click KnifeSlot");
         PlayerWeapons weapons = game.Get<PlayerWeapons>("Player");
@@ -39,7 +37,7 @@ public class InventoryTests
     [Fact]
     public void OutfitsSwitchTheLegMeshes()
     {
-        GameScene game = Quiet();
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2");
         Assert.Equal((false, true, false), Legs(game));
         game.Run("call JeansSlot Use", "call BootsSlot Use");
         Assert.Equal((false, false, false), Legs(game));
@@ -60,7 +58,7 @@ public class InventoryTests
     [Fact]
     public void UsedUpSlotIsNoLongerInteractableUnlessItOffersTheVideo()
     {
-        GameScene game = Quiet().Run("call Inventory OnInventoryItemPick Grenade 2", "call GrenadeSlot Use");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call Inventory OnInventoryItemPick Grenade 2", "call GrenadeSlot Use");
         Assert.Equal(2, game.Get<PlayerWeapons>("Player").grenades);
         Assert.False(game.Get<Button>("GrenadeSlot").interactable);
 
@@ -79,7 +77,7 @@ public class InventoryTests
     [Fact]
     public void DirectApplyItemIsUsedWhenPickedUp()
     {
-        GameScene game = Quiet().Run("set Player hitPoints 50", "call HealthPickup Add");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("set Player hitPoints 50", "call HealthPickup Add");
         Assert.Equal(75f, game.Get<FPSPlayer>("Player").hitPoints);
         Assert.False(game.Get<Button>("HealthSlot").interactable);
     }

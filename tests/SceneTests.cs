@@ -3,12 +3,14 @@ using Xunit;
 
 public class SceneTests
 {
-    static GameScene Quiet() => new GameScene().Soldier().Run("call EnemyBomb SetActive false", "call Enemy1 SetActive false", "call Enemy2 SetActive false");
-
     [Fact]
-    public void DoorOpensWithTheKeyAndClosesOnTheNextClick()
+    public void DoorStaysShutWithoutTheKeyAndWithItOpensThenCloses()
     {
-        GameScene game = Quiet().Run("set GameController gameData._data.hasLockKey true", "call Door ShowButton true");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call Door ShowButton true", "click GenericButton", "wait 1.5");
+        Assert.Equal(Vector3.zero, game.Object("DoorHinge").transform.localEulerAngles);
+        Assert.True(game.Object("PopUpPanel").activeSelf);
+
+        game.Run("click PopUpYes", "set GameController gameData._data.hasLockKey true", "call Door ShowButton true");
         Assert.Equal("doorOpenIcon", game.Get<UnityEngine.UI.Image>("GenericButton").sprite.name);
         game.Run("click GenericButton", "wait 0.3");
         Assert.False(game.Object("GenericButton").activeSelf);
@@ -24,18 +26,9 @@ public class SceneTests
     }
 
     [Fact]
-    public void DoorStaysShutWithoutTheKey()
-    {
-        GameScene game = Quiet().Run("call Door ShowButton true", "click GenericButton", "wait 1.5");
-        Assert.False(game.Object("GenericButton").activeSelf);
-        Assert.Equal(Vector3.zero, game.Object("DoorHinge").transform.localEulerAngles);
-        Assert.True(game.Object("PopUpPanel").activeSelf);
-    }
-
-    [Fact]
     public void KickDoorOnlyOpens()
     {
-        GameScene game = Quiet().Run("set GameController gameData._data.hasLockKey true", "call KickDoor ShowButton true", "click GenericButton", "wait 1.5");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("set GameController gameData._data.hasLockKey true", "call KickDoor ShowButton true", "click GenericButton", "wait 1.5");
         Assert.True(game.Get<Animator>("Player").GetBool("OpenKick"));
         Assert.Equal(new Vector3(0, 90, 0), game.Object("KickDoorHinge").transform.localEulerAngles);
         game.Run("call KickDoor ShowButton true");
@@ -45,7 +38,7 @@ public class SceneTests
     [Fact]
     public void RotatingTurnsAtItsSpeedAndAtOnceWhenForced()
     {
-        GameScene game = Quiet();
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2");
         Transform drink = game.Object("DrinkPickup").transform;
         float start = drink.eulerAngles.y;
         game.Run("call DrinkPickup ForcedRotation 2");

@@ -46,7 +46,6 @@ namespace UnityEngine
         internal static int loadedLevel;
 
         public static IReadOnlyList<GameObject> Objects => scene;
-        public static float Time => (float)time;
 
         public static void RegisterLevel(string name, int index, Action build) { levels[name] = (index, build); }
 
