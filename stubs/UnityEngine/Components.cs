@@ -19,7 +19,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => values[name] = value;
         public int GetInteger(string name) => values.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void SetTrigger(string name) => values[name] = true;
-        public void ResetTrigger(string name) => values[name] = false;
     }
 
     /// <summary>A blank placeholder for a sound; the host makes them with a name.</summary>
@@ -39,14 +38,12 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool loop;
-        public float volume = 1;
         [NonSerialized] bool playing;
         [NonSerialized] AudioClip lastOneShot;
 
         public bool isPlaying => playing;
         public void Play() => playing = clip != null;
         public void Pause() => playing = false;
-        public void Stop() => playing = false;
         public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
     }
 
@@ -57,7 +54,6 @@ namespace UnityEngine
 
     public class LineRenderer : Component
     {
-        public int positionCount = 2;
         public Vector3[] positions = new Vector3[2];
 
         public void SetPosition(int index, Vector3 position)
@@ -65,8 +61,6 @@ namespace UnityEngine
             if (index >= positions.Length) Array.Resize(ref positions, index + 1);
             positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     /// <summary>Alive for its duration after it is enabled or played.</summary>
@@ -76,7 +70,6 @@ namespace UnityEngine
         [NonSerialized] double playedAt = double.NegativeInfinity;
 
         public void Play() => playedAt = Engine.time;
-        public void Stop() => playedAt = double.NegativeInfinity;
         public bool IsAlive(bool withChildren = true) => Engine.time < playedAt + duration;
         internal override void OnEngineEnable() => Play();
     }

@@ -9,7 +9,6 @@ namespace UnityEngine
         /// <summary>0 while timeScale is 0.</summary>
         public static float deltaTime => Engine.inFixedStep ? fixedDeltaTime : Engine.deltaTime;
         public static float fixedDeltaTime => Engine.FrameTime;
-        public static int frameCount => (int)Engine.frame;
 
         public static float timeScale
         {
@@ -24,7 +23,6 @@ namespace UnityEngine
             Engine.Out.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0:0.00}] {1}{2}", Engine.time, kind, message));
 
         public static void Log(object message) => Write("", message);
-        public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
     }
 
@@ -66,13 +64,6 @@ namespace UnityEngine
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : PropertyAttribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
@@ -84,8 +75,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 }

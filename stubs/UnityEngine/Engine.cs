@@ -161,8 +161,7 @@ namespace UnityEngine
             {
                 if (entry.owner.destroyed) { invokes.Remove(entry); continue; }
                 if (!entry.owner.gameObject.activeInHierarchy || time < entry.next - 1e-6) continue;
-                if (entry.rate > 0) entry.next += entry.rate;
-                else invokes.Remove(entry);
+                entry.next += entry.rate;
                 Call(entry.owner, FindMethod(entry.owner.GetType(), entry.methodName, 0));
             }
         }
@@ -185,7 +184,6 @@ namespace UnityEngine
                 else if (endOfFrame || c.yieldFrame >= frame) ready = false;
                 else if (wait is WaitForSeconds) ready = time >= c.resumeAt - 1e-6;
                 else if (wait is WaitUntil until) ready = Check(c, until.predicate);
-                else if (wait is Coroutine inner) ready = inner.done;
                 else ready = true;
                 if (ready && !c.stopped) Advance(c);
             }

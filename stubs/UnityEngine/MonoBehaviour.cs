@@ -93,14 +93,10 @@ namespace UnityEngine
                 if (c.owner == (object)this) c.stopped = true;
         }
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.AddInvoke(this, methodName, time, repeatRate);
 
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == (object)this);
 
-        public void CancelInvoke(string methodName) =>
-            Engine.invokes.RemoveAll(i => i.owner == (object)this && i.methodName == methodName);
     }
 }

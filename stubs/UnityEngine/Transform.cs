@@ -111,8 +111,6 @@ namespace UnityEngine
             else rotation = Quaternion.Euler(eulers) * rotation;
         }
 
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
         public void LookAt(Transform target) => LookAt(target.position);
 
         public void LookAt(Vector3 worldPosition)
