@@ -232,13 +232,13 @@ public static class GameLevel
         Bomb(arena, "EnemyBomb", blast, true, 8);
 
         GameObject planting = Make("BombPlanting", arena);
-        GameObject progress = Make("PlantProgress", planting);
+        GameObject progress = Make("PlantProgress", planting, false);
         Picture("PlantFill", progress).fillAmount = 0;
         Label("PlantPercent", progress);
         Image fade = Picture("PlantFade", planting);
         fade.color = Color.clear;
         fade.gameObject.SetActive(false);
-        BombPlantingUI plantingUI = Add<BombPlantingUI>(planting, "plantButton", Make("PlantButton", planting), "progressBar", progress,
+        BombPlantingUI plantingUI = Add<BombPlantingUI>(planting, "plantButton", Make("PlantButton", planting, false), "progressBar", progress,
             "fadeImage", fade, "fadeColor", Color.black, "fadeDelay", 0.5f, "fadeSpeed", 1f);
         Add<BombPlantingController>(planting, "plantingUI", plantingUI, "plantedBomb", playerBomb, "plantTime", 3f, "blastTime", 15f);
         return arena;

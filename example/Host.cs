@@ -22,7 +22,7 @@ public class Host
         Engine.Out = output;
         Engine.RegisterLevel("Game", 0, GameLevel.Build);
         Engine.RegisterLevel("MainMenu", 1, () => { });
-        Engine.LoadLevel("Game");
+        Engine.Start("Game");
     }
 
     public void Execute(string line)

@@ -21,9 +21,19 @@ public class RfpsSoundController : MonoBehaviour
     /// </summary>
     [SerializeField] private List<AudioClip> clips;
 
+    /// <summary>
+    /// The first controller outlives level loads, so a sound asked for just before a load still
+    /// plays; one that a reloaded level brings removes itself.
+    /// </summary>
     void Awake()
     {
+        if (Instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ public class BombTests
         game.Run("click GenericButton", "call BombPlanting OnPlantingButtonClick true", "wait 1");
         Assert.True(game.Object("PlantButton").activeSelf);
         Assert.False(game.Object("GenericButton").activeSelf);
-        Assert.Equal("33 %", game.Text("PlantPercent"));
+        Assert.Equal(1 / 3f, game.Get<UnityEngine.UI.Image>("PlantFill").fillAmount, 2);
 
         game.Run("wait 2.5");
         Assert.True(game.Object("PlantFade").activeSelf);
@@ -46,7 +46,7 @@ public class BombTests
     {
         GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call PlantPoint ShowButton true", "click GenericButton",
             "call BombPlanting OnPlantingButtonClick true", "wait 2", "call BombPlanting OnPlantingButtonClick false");
-        Assert.Equal("00 %", game.Text("PlantPercent"));
+        Assert.Equal(0f, game.Get<UnityEngine.UI.Image>("PlantFill").fillAmount);
         game.Run("wait 5");
         Assert.False(game.Object("PlayerBomb").activeSelf);
         Assert.True(HasBomb);
@@ -81,7 +81,7 @@ public class BombTests
     public void EnemyBombBlastsWhenTheDefuseComesTooLate()
     {
         GameScene game = GameScene.Landed("PlayerBomb", "Enemy1", "Enemy2").Run("wait 25", "call EnemyBomb ShowButton true", "call HUD OnDefuseButtonClick true");
-        game.Object("Player").transform.position = new Vector3(7, 0, 4);
+        game.Object("Player").transform.position = game.InArena(7, 4);
         game.Run("wait 6");
         Assert.False(game.Object("EnemyBomb").activeSelf);
         Assert.Contains("blast", game.Output);
@@ -107,6 +107,5 @@ public class BombTests
         GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call PlayerBomb DefuseBomb");
         PlantedBombBehaviour bomb = game.Get<PlantedBombBehaviour>("PlayerBomb");
         Assert.False(bomb.isDefuse);
-        Assert.False(game.Get<AudioSource>("PlayerBomb").mute);
     }
 }

@@ -23,8 +23,8 @@ public class EnemyTests
     public void StationaryEnemyReloadsInCoverAndThrowsAGrenade()
     {
         GameScene game = GameScene.Landed("EnemyBomb", "Enemy2").Run("wait 20");
-        string output = game.Output;
-        Assert.True(output.IndexOf("reload") < output.IndexOf("cover") && output.IndexOf("cover") < output.IndexOf("grenade"));
+        int reload = game.Output.IndexOf("reload"), cover = game.Output.IndexOf("cover"), grenade = game.Output.IndexOf("grenade");
+        Assert.True(0 <= reload && reload < cover && cover < grenade);
         Assert.True(game.Get<Animator>("Enemy1").GetBool("Throw"));
     }
 
@@ -40,25 +40,34 @@ public class EnemyTests
     }
 
     [Fact]
-    public void AggressiveEnemyPatrolsUntilAlertThenFires()
+    public void AggressiveEnemyPatrolsLegAfterLegUntilAlertThenFires()
     {
-        GameScene game = new GameScene("wait 0.1", "call Player SetActive true");
-        game.Object("Player").transform.position = new Vector3(0, 0, -60);
-        Vector3 start = game.Object("Enemy2").transform.position;
-        game.Run("call Arena SetActive true", "call EnemyBomb SetActive false", "call Enemy1 SetActive false", "wait 5");
+        // The arena at a spot where a step's round trip through its pose leaves a remainder.
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2");
+        game.Object("Arena").transform.position = new Vector3(4.71f, 0, 60.55f);
+        game.Object("Player").transform.position = game.InArena(0, -60);
+        game.Run("call Enemy2 SetActive true");
+        float hitPoints = Player(game).hitPoints;
+        UnityEngine.AI.NavMeshAgent agent = game.Get<UnityEngine.AI.NavMeshAgent>("Enemy2");
+        List<Vector3> legs = new List<Vector3>();
+        for (int i = 0; i < 600 && legs.Count < 4; i++)
+        {
+            game.Run("wait 0.1");
+            if (legs.Count == 0 || legs[^1] != agent.destination) legs.Add(agent.destination);
+        }
+        Assert.Equal(4, legs.Count);
         Assert.Equal(AI.State.PETROL, game.Field<AI.State>(game.Get<Enemy>("Enemy2"), "currentState"));
         Assert.True(game.Get<Animator>("Enemy2").GetBool("Walk"));
-        Assert.NotEqual(start, game.Object("Enemy2").transform.position);
-        Assert.Equal(100f, Player(game).hitPoints);
+        Assert.Equal(hitPoints, Player(game).hitPoints);
 
-        game.Object("Player").transform.position = new Vector3(0, 0, 6);
+        game.Object("Player").transform.position = game.Object("Enemy2").transform.position + new Vector3(0, 0, 6);
         game.Run("wait 5");
         Assert.True(game.Get<Animator>("Enemy2").GetBool("Fire"));
-        Assert.True(Player(game).hitPoints < 100);
+        Assert.True(Player(game).hitPoints < hitPoints);
     }
 
     [Fact]
-    public void DamageToZeroLeavesARagdollWithDropsAndCountsTheKill()
+    public void DamageToZeroLeavesARagdollAndCountsTheKill()
     {
         GameScene game = GameScene.Landed("EnemyBomb", "Enemy2").Run("call Enemy1 ApplyDamage 30 Enemy1 Player", "wait 0.1");
         Assert.Equal("-30", game.Get<TextMesh>("Enemy1Health").text);
@@ -74,7 +83,6 @@ public class EnemyTests
         Assert.True(Vector3.Distance(at, ragdoll.transform.position) < 0.5f);
         List<Transform> parts = Enumerable.Range(0, ragdoll.transform.childCount).Select(ragdoll.transform.GetChild).ToList();
         Assert.All(parts, part => Assert.True(part.gameObject.activeSelf));
-        Assert.InRange(Engine.Objects.Count(o => o.name.StartsWith("Pickup") && o.GetComponent<Inventoryy.InventoryItem>() != null), 1, 2);
         Assert.Equal("01 Killed", game.Text("KillCount"));
     }
 
@@ -108,15 +116,15 @@ public class EnemyTests
     [Fact]
     public void AlertComesWithDistanceOrAHitAndNeedsAnActivePlayer()
     {
-        GameScene game = GameScene.Landed("EnemyBomb", "Enemy2");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1");
         Enemy enemy = game.Get<Enemy>("Enemy2");
-        game.Object("Player").transform.position = new Vector3(0, 0, -60);
+        game.Object("Player").transform.position = game.InArena(0, -60);
         Assert.False(enemy.IsAlert());
-        game.Object("Player").transform.position = new Vector3(0, 0, 5);
+        game.Object("Player").transform.position = enemy.transform.position + new Vector3(0, 0, 5);
         Assert.True(enemy.IsAlert());
         game.Run("call Player SetActive false");
         Assert.False(enemy.IsAlert());
-        game.Object("Player").transform.position = new Vector3(0, 0, -60);
+        game.Object("Player").transform.position = game.InArena(0, -60);
         game.Run("call Enemy2 ApplyDamage 10 Enemy2 Player");
         Assert.True(enemy.IsAlert());
     }

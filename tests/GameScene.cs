@@ -15,15 +15,15 @@ public class GameScene
     {
         Time.timeScale = 1;
         UnityEngine.Random.InitState(7);
-        Engine.Exceptions.Clear();
         host = new Host(output);
         Run(commands);
     }
 
+    /// <summary>Fails on a script's logged error or exception, or a command that prints an error.</summary>
     public GameScene Run(params string[] commands)
     {
         foreach (string command in commands) host.Execute(command);
-        Assert.Empty(Engine.Exceptions);
+        Assert.DoesNotMatch(@"(^|\n)error: |\] Error: ", Output);
         return this;
     }
 
@@ -38,14 +38,20 @@ public class GameScene
 
     public string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
 
-    /// <summary>After landing: the soldier and the arena on, as the dive leaves them.</summary>
-    public GameScene Soldier() => Run("wait 0.1", "call Player SetActive true", "call Arena SetActive true", "wait 0.1");
-
-    /// <summary>After landing, with the named arena objects off for the jobs that don't need them.</summary>
+    /// <summary>
+    /// After the real opening: the jump, the parachute and the landing, which turns the soldier and
+    /// the arena on at the landing spot; the named objects are turned off before it.
+    /// </summary>
     public static GameScene Landed(params string[] off)
     {
-        GameScene game = new GameScene().Soldier();
+        GameScene game = new GameScene("wait 25", "click JumpButton", "wait 0.5", "click ParachuteButton");
         foreach (string name in off) game.Run("call " + name + " SetActive false");
-        return game;
+        for (int i = 0; i < 3000 && !game.Object("Player").activeSelf; i++) game.Run("wait 0.02");
+        Assert.True(game.Object("Player").activeSelf);
+        // One frame more, so the soldier's and the arena's scripts have started.
+        return game.Run("wait 0.02");
     }
+
+    /// <summary>A point of the arena, which stands wherever the diver landed.</summary>
+    public Vector3 InArena(float x, float z) => Object("Arena").transform.position + new Vector3(x, 0, z);
 }

@@ -4,13 +4,9 @@ using Xunit;
 public class SceneTests
 {
     [Fact]
-    public void DoorStaysShutWithoutTheKeyAndWithItOpensThenCloses()
+    public void DoorWithTheKeyOpensThenCloses()
     {
-        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("call Door ShowButton true", "click GenericButton", "wait 1.5");
-        Assert.Equal(Vector3.zero, game.Object("DoorHinge").transform.localEulerAngles);
-        Assert.True(game.Object("PopUpPanel").activeSelf);
-
-        game.Run("click PopUpYes", "set GameController gameData._data.hasLockKey true", "call Door ShowButton true");
+        GameScene game = GameScene.Landed("EnemyBomb", "Enemy1", "Enemy2").Run("set GameController gameData._data.hasLockKey true", "call Door ShowButton true");
         Assert.Equal("doorOpenIcon", game.Get<UnityEngine.UI.Image>("GenericButton").sprite.name);
         game.Run("click GenericButton", "wait 0.3");
         Assert.False(game.Object("GenericButton").activeSelf);

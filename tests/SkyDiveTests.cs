@@ -67,14 +67,21 @@ public class SkyDiveTests
     }
 
     [Fact]
-    public void DiveWithoutTheParachuteFailsTheMission()
+    public void DiveWithoutTheParachuteFailsTheMissionAndARestartPlaysTheMusic()
     {
         GameScene game = new GameScene("wait 25", "click JumpButton", "wait 5");
         Assert.Equal(Diver.States.Ground, game.Get<Diver>("SkyDiver").currentState);
-        Assert.True(game.Object("GameFailed").activeSelf);
         Assert.Equal("You failed to open your parachute.", game.Text("FailedMessage"));
-        Assert.Equal(0f, Time.timeScale);
         Assert.False(game.Object("Player").activeSelf);
+
+        GameObject hud = game.Object("HUD");
+        game.Run("click FailedRestart", "wait 1");
+        Assert.True(hud == null);
+        Assert.False(game.Object("GameFailed").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(RfpsSoundController.Instance, Assert.Single(Object.FindObjectsOfType<RfpsSoundController>()));
+        AudioSource music = game.Field<AudioSource>(RfpsSoundController.Instance, "musicSource");
+        Assert.Equal(("GamePlay", true, true), (music.clip.name, music.loop, game.Field<bool>(music, "playing")));
     }
 
     [Fact]

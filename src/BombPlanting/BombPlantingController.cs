@@ -32,14 +32,6 @@ namespace BombPlanting
         }
 
         /// <summary>
-        /// The planting UI stays closed until a plant point opens it.
-        /// </summary>
-        void Start()
-        {
-            plantingUI.ShowUI(false);
-        }
-
-        /// <summary>
         /// The progress grows only while the plant button is held, and stops at full.
         /// </summary>
         void Update()

@@ -39,12 +39,11 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         [NonSerialized] bool playing;
-        [NonSerialized] AudioClip lastOneShot;
 
-        public bool isPlaying => playing;
         public void Play() => playing = clip != null;
         public void Pause() => playing = false;
-        public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+        /// <summary>Heard once over the clip; nothing is kept.</summary>
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public class TextMesh : Component
@@ -52,15 +51,10 @@ namespace UnityEngine
         public string text = "";
     }
 
+    /// <summary>Nothing is drawn, so its points are not kept.</summary>
     public class LineRenderer : Component
     {
-        public Vector3[] positions = new Vector3[2];
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index >= positions.Length) Array.Resize(ref positions, index + 1);
-            positions[index] = position;
-        }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     /// <summary>Alive for its duration after it is enabled or played.</summary>

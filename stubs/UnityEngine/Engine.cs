@@ -19,12 +19,10 @@ namespace UnityEngine
     /// <summary>What Unity's player does for the scripts; the host program drives it.</summary>
     public static class Engine
     {
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
 
         /// <summary>Where print and Debug.Log write, with the game time in front.</summary>
         public static TextWriter Out = Console.Out;
-        /// <summary>Exceptions thrown by the scripts, as Unity's console would show them.</summary>
-        public static readonly List<string> Exceptions = new List<string>();
 
         internal static double time;
         internal static float deltaTime;
@@ -53,20 +51,23 @@ namespace UnityEngine
 
         internal static void RequestLoad(int index) { pendingLevel = levels.First(l => l.Value.index == index).Key; }
 
-        /// <summary>Destroys every object of the old level, builds the new one, then wakes it.</summary>
-        public static void LoadLevel(string name)
+        /// <summary>A new run of the player: nothing is kept from an earlier one.</summary>
+        public static void Start(string name) => LoadLevel(name, false);
+
+        /// <summary>Destroys every object of the old level but those kept on load, builds the new one, then wakes it.</summary>
+        static void LoadLevel(string name, bool keep = true)
         {
             foreach (GameObject go in scene.ToArray())
-                if (go.transform.parent == null) DestroyNow(go);
-            routines.Clear();
-            invokes.Clear();
+                if (go.transform.parent == null && !(keep && go.keptOnLoad)) DestroyNow(go);
+            routines.RemoveAll(c => !c.owner);
+            invokes.RemoveAll(i => !i.owner);
             loadedLevelName = name;
             loadedLevel = levels[name].index;
             Build(levels[name].build);
         }
 
         /// <summary>Objects made inside build wake (Awake, then OnEnable) only once all of it is built.</summary>
-        public static void Build(Action build)
+        static void Build(Action build)
         {
             int first = scene.Count;
             deferWake++;
@@ -97,7 +98,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame, in Unity's order.</summary>
-        public static void Step()
+        static void Step()
         {
             frame++;
             deltaTime = FrameTime * timeScale;
@@ -242,9 +243,7 @@ namespace UnityEngine
         internal static void Report(Exception e)
         {
             string at = (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim();
-            string text = e.GetType().Name + ": " + e.Message + " " + at;
-            Exceptions.Add(text);
-            Debug.LogError(text);
+            Debug.LogError(e.GetType().Name + ": " + e.Message + " " + at);
         }
 
         // ---- activation ----
@@ -421,7 +420,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            GameObject copy = new GameObject(source.name) { layer = source.layer, tag = source.tag };
+            GameObject copy = new GameObject(source.name) { layer = source.layer };
             copy.selfActive = source.selfActive;
             map[source] = copy;
             map[source.transform] = copy.transform;

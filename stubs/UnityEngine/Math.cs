@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public struct Vector3
     {
@@ -89,13 +89,7 @@ namespace UnityEngine
         // Kept in double precision, so whole-degree angles come back whole.
         internal double qx, qy, qz, qw;
 
-        public Quaternion(float x, float y, float z, float w) { qx = x; qy = y; qz = z; qw = w; }
         internal Quaternion(double x, double y, double z, double w) { qx = x; qy = y; qz = z; qw = w; }
-
-        public float x => (float)qx;
-        public float y => (float)qy;
-        public float z => (float)qz;
-        public float w => (float)qw;
 
         public static Quaternion identity => new Quaternion(0d, 0d, 0d, 1d);
 
@@ -141,7 +135,6 @@ namespace UnityEngine
                 }
                 return new Vector3((float)Wrap(ex), (float)Wrap(ey), (float)Wrap(ez));
             }
-            set { this = Euler(value); }
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
@@ -233,8 +226,6 @@ namespace UnityEngine
             if (Dot(a, b) < 0) b = new Quaternion(-b.qx, -b.qy, -b.qz, -b.qw);
             return new Quaternion(a.qx + (b.qx - a.qx) * t, a.qy + (b.qy - a.qy) * t, a.qz + (b.qz - a.qz) * t, a.qw + (b.qw - a.qw) * t).Normalized();
         }
-
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public static class Mathf
@@ -281,7 +272,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public override string ToString() => value.ToString();
     }
 
     public struct Ray
@@ -289,13 +279,10 @@ namespace UnityEngine
         public Vector3 origin;
         public Vector3 direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
     {
-        public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform => collider ? collider.transform : null;
     }

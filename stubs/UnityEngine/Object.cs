@@ -34,10 +34,17 @@ namespace UnityEngine
         /// <summary>Removed at the end of the frame.</summary>
         public static void Destroy(Object obj) => Engine.MarkForDestroy(obj);
 
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Engine.Clone(original, position, rotation);
+
+        /// <summary>Its root object, children and all, outlives every level load.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            Transform root = target is Component c ? c.transform : ((GameObject)target).transform;
+            while (root.parentTransform != null) root = root.parentTransform;
+            root.gameObject.keptOnLoad = true;
+        }
 
         /// <summary>The first active one in the scene.</summary>
         public static T FindObjectOfType<T>() where T : Object
@@ -66,12 +73,10 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool selfActive = true;
         [NonSerialized] internal bool isPrefab;
+        [NonSerialized] internal bool keptOnLoad;
         public int layer;
-        public string tag = "Untagged";
 
         public Transform transform { get; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -130,21 +135,21 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             List<T> found = new List<T>();
-            Collect(found, false, true);
+            Collect(found, true);
             return found.Count > 0 ? found[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
-            Collect(found, includeInactive, false);
+            Collect(found, false);
             return found.ToArray();
         }
 
-        /// <summary>Depth first, this object first; inactive objects only when asked for.</summary>
-        void Collect<T>(List<T> found, bool includeInactive, bool firstOnly)
+        /// <summary>Depth first, this object first; inactive objects are passed over.</summary>
+        void Collect<T>(List<T> found, bool firstOnly)
         {
-            if (includeInactive || activeInHierarchy)
+            if (activeInHierarchy)
             {
                 foreach (Component c in components)
                 {
@@ -157,7 +162,7 @@ namespace UnityEngine
             }
             foreach (Transform child in transform.children)
             {
-                child.gameObject.Collect(found, includeInactive, firstOnly);
+                child.gameObject.Collect(found, firstOnly);
                 if (firstOnly && found.Count > 0) return;
             }
         }
@@ -180,7 +185,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 
         /// <summary>The engine's own components hear of their object turning on here.</summary>
         internal virtual void OnEngineEnable() { }

@@ -5,16 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112,
-        FreezeAll = 126
-    }
+    public enum RigidbodyConstraints { FreezePosition = 14, FreezeAll = 126 }
 
     public class Collider : Component
     {
@@ -56,16 +48,7 @@ namespace UnityEngine
         public Vector3 velocity;
         [NonSerialized] Vector3 force;
 
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: force += f; break;
-                case ForceMode.Acceleration: force += f * mass; break;
-                case ForceMode.Impulse: velocity += f / mass; break;
-                case ForceMode.VelocityChange: velocity += f; break;
-            }
-        }
+        public void AddForce(Vector3 f) => force += f;
 
         internal void Step(float dt)
         {
@@ -160,7 +143,7 @@ namespace UnityEngine
                 }
                 if (miss || near > far || near < -1e-4 || near > maxDistance || near >= best) continue;
                 best = (float)Math.Max(0, near);
-                hit = new RaycastHit { collider = c, distance = best, point = ray.GetPoint(best) };
+                hit = new RaycastHit { collider = c };
             }
             return hit.collider != null;
         }

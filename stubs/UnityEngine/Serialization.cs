@@ -164,10 +164,8 @@ namespace UnityEngine
             CultureInfo inv = CultureInfo.InvariantCulture;
             if (type == typeof(float)) return float.Parse(text, inv);
             if (type == typeof(int)) return int.Parse(text, inv);
-            if (type == typeof(double)) return double.Parse(text, inv);
             if (type == typeof(bool)) return bool.Parse(text);
             if (type.IsEnum) return Enum.Parse(type, text, true);
-            if (type == typeof(LayerMask)) return (LayerMask)int.Parse(text, inv);
             if (typeof(Object).IsAssignableFrom(type))
             {
                 GameObject go = Engine.Find(text);

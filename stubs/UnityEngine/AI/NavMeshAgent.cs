@@ -1,5 +1,5 @@
 // Stand-in for Unity's NavMeshAgent: walks straight at its speed on its own height, faces its way,
-// and stops within the stopping distance.
+// and stops within the stopping distance; within a hair of that stop it counts as there.
 using UnityEngine;
 
 namespace UnityEngine.AI
@@ -12,11 +12,10 @@ namespace UnityEngine.AI
         [System.NonSerialized] Vector3 target;
         [System.NonSerialized] bool hasPath;
 
-        public Vector3 destination
-        {
-            get { return hasPath ? target : transform.position; }
-            set { SetDestination(value); }
-        }
+        // The last step's round trip through a parent's pose leaves a remainder of about 1e-6.
+        const float Arrived = 1e-3f;
+
+        public Vector3 destination => hasPath ? target : transform.position;
 
         public bool SetDestination(Vector3 point)
         {
@@ -27,7 +26,14 @@ namespace UnityEngine.AI
 
         Vector3 Flat => new Vector3(target.x, transform.position.y, target.z) - transform.position;
 
-        public float remainingDistance => hasPath ? Flat.magnitude : 0f;
+        public float remainingDistance
+        {
+            get
+            {
+                float left = hasPath ? Flat.magnitude : 0f;
+                return left - stoppingDistance > Arrived ? left : Mathf.Min(left, stoppingDistance);
+            }
+        }
 
         internal static void StepAll(float dt)
         {
@@ -39,9 +45,9 @@ namespace UnityEngine.AI
         {
             Vector3 way = Flat;
             float left = way.magnitude - stoppingDistance;
-            if (left <= 0) return;
+            if (left <= Arrived) return;
             transform.rotation = Quaternion.LookRotation(way);
-            // The last step lands exactly at the stopping distance.
+            // The last step lands at the stopping distance.
             Vector3 goal = new Vector3(target.x, transform.position.y, target.z) - way.normalized * stoppingDistance;
             transform.position = speed * dt >= left ? goal : transform.position + way.normalized * (speed * dt);
         }

@@ -56,11 +56,7 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         [SerializeField] Image targetImage;
 
-        public Image image
-        {
-            get { return targetImage ? targetImage : GetComponent<Image>(); }
-            set { targetImage = value; }
-        }
+        public Image image => targetImage ? targetImage : GetComponent<Image>();
 
         /// <summary>What a touch on the button does: nothing when it is inactive or not interactable.</summary>
         public void Press()
