@@ -23,7 +23,8 @@ public class EnemyTests
     public void StationaryEnemyReloadsInCoverAndThrowsAGrenade()
     {
         GameScene game = GameScene.Landed("EnemyBomb", "Enemy2").Run("wait 20");
-        int reload = game.Output.IndexOf("reload"), cover = game.Output.IndexOf("cover"), grenade = game.Output.IndexOf("grenade");
+        string output = game.Output;
+        int reload = output.IndexOf("reload"), cover = output.IndexOf("cover"), grenade = output.IndexOf("grenade");
         Assert.True(0 <= reload && reload < cover && cover < grenade);
         Assert.True(game.Get<Animator>("Enemy1").GetBool("Throw"));
     }
