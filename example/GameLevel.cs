@@ -233,8 +233,8 @@ public static class GameLevel
 
         GameObject planting = Make("BombPlanting", arena);
         GameObject progress = Make("PlantProgress", planting, false);
+        progress.AddComponent<Text>();
         Picture("PlantFill", progress).fillAmount = 0;
-        Label("PlantPercent", progress);
         Image fade = Picture("PlantFade", planting);
         fade.color = Color.clear;
         fade.gameObject.SetActive(false);

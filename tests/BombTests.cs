@@ -16,6 +16,7 @@ public class BombTests
         Assert.True(game.Object("PlantButton").activeSelf);
         Assert.False(game.Object("GenericButton").activeSelf);
         Assert.Equal(1 / 3f, game.Get<UnityEngine.UI.Image>("PlantFill").fillAmount, 2);
+        Assert.Equal("33 %", game.Text("PlantProgress"));
 
         game.Run("wait 2.5");
         Assert.True(game.Object("PlantFade").activeSelf);

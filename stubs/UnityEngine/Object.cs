@@ -146,22 +146,20 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// <summary>Depth first, this object first; inactive objects are passed over.</summary>
+        /// <summary>Depth first, this object first whatever its active state; inactive children are passed over.</summary>
         void Collect<T>(List<T> found, bool firstOnly)
         {
-            if (activeInHierarchy)
+            foreach (Component c in components)
             {
-                foreach (Component c in components)
+                if (c is T t && !c.destroyed)
                 {
-                    if (c is T t && !c.destroyed)
-                    {
-                        found.Add(t);
-                        if (firstOnly) return;
-                    }
+                    found.Add(t);
+                    if (firstOnly) return;
                 }
             }
             foreach (Transform child in transform.children)
             {
+                if (!child.gameObject.activeInHierarchy) continue;
                 child.gameObject.Collect(found, firstOnly);
                 if (firstOnly && found.Count > 0) return;
             }
