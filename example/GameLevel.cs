@@ -17,7 +17,7 @@ using Diver = SkyDiver.SkyDiver;
 /// </summary>
 public static class GameLevel
 {
-    public const int GroundLayer = 8, EnemyLayer = 9, PlayerLayer = 13;
+    public const int IgnoreRaycastLayer = 2, GroundLayer = 8, EnemyLayer = 9, PlayerLayer = 13;
 
     public static void Build()
     {
@@ -306,6 +306,7 @@ public static class GameLevel
             "lineRenderer", route.GetComponent<LineRenderer>());
 
         GameObject diverObject = Make("SkyDiver", plane);
+        diverObject.layer = IgnoreRaycastLayer;
         Diver diver = diverObject.AddComponent<Diver>();
         Rigidbody body = diverObject.GetComponent<Rigidbody>();
         body.drag = 1;

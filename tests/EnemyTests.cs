@@ -61,7 +61,10 @@ public class EnemyTests
         Assert.True(game.Get<Animator>("Enemy2").GetBool("Walk"));
         Assert.Equal(hitPoints, Player(game).hitPoints);
 
-        game.Object("Player").transform.position = game.Object("Enemy2").transform.position + new Vector3(0, 0, 6);
+        // The landed diver's body stands between them, 1 m before the player.
+        Vector3 diver = game.Object("SkyDiver").transform.position;
+        game.Object("Enemy2").transform.position = diver + new Vector3(0, 0, 8);
+        game.Object("Player").transform.position = diver + new Vector3(0, 0, -1);
         game.Run("wait 5");
         Assert.True(game.Get<Animator>("Enemy2").GetBool("Fire"));
         Assert.True(Player(game).hitPoints < hitPoints);
