@@ -168,9 +168,9 @@ public class KeySystem : MonoBehaviour
     IEnumerator RotatePlayer()
     {
         tempTime += Time.deltaTime;
-        // Vector3.Slerp also clamps t. Once tempTime reaches 1 the result equals the target
-        // angles.
-        playerTrans.localEulerAngles = Vector3.Slerp(playerTrans.localEulerAngles, playerPos.localEulerAngles, tempTime);
+        // Rotations, not angles, are blended, so the turn takes the short way across 0/360.
+        // Quaternion.Slerp also clamps t. Once tempTime reaches 1 the result equals the target.
+        playerTrans.localRotation = Quaternion.Slerp(playerTrans.localRotation, playerPos.localRotation, tempTime);
         yield return null;
         if (playerTrans.localEulerAngles == playerPos.localEulerAngles) {
             // The door opens only after the player faces playerPos.

@@ -121,10 +121,14 @@ public class RFPSUIController : MonoBehaviour
     /// </summary>
     public void ShowKillCount(int killed, int max)
     {
-        if (killCountText || killCountTextother)
+        // Either text may be left unassigned; the panel is the parent of killCountText.
+        if (killCountTextother)
+        {
+            killCountTextother.text = killed.ToString("00");
+        }
+        if (killCountText)
         {
             killCountText.text = killed.ToString("00") + " Killed";
-            killCountTextother.text = killed.ToString("00");
         }
         else
         {
@@ -309,8 +313,9 @@ public class RFPSUIController : MonoBehaviour
             startTime = Time.time;
             currentTime = 0;
             defusePopup.SetActive(isDefusing);
-            StopCoroutine(BombDefusing());
-            StartCoroutine(BombDefusing());
+            // By name, so a chain still running from an earlier press is stopped.
+            StopCoroutine("BombDefusing");
+            StartCoroutine("BombDefusing");
         }
         else
         {
@@ -334,8 +339,8 @@ public class RFPSUIController : MonoBehaviour
         yield return null;
         if (currentTime < defuseTime && isDefusing)
         {
-            StopCoroutine(BombDefusing());
-            StartCoroutine(BombDefusing());
+            StopCoroutine("BombDefusing");
+            StartCoroutine("BombDefusing");
         }
         else if (isDefusing)
         {

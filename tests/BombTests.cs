@@ -32,8 +32,12 @@ public class BombTests
         Assert.Equal("00 : 14", game.Text("TimerText"));
 
         game.Run("wait 13");
-        Assert.Equal("FastBeep", game.Get<AudioSource>("PlayerBomb").clip.name);
-        game.Run("wait 1.5");
+        AudioSource beep = game.Get<AudioSource>("PlayerBomb");
+        Assert.Equal("FastBeep", beep.clip.name);
+        double fastBeepStart = game.Field<double>(beep, "startedAt");
+        game.Run("wait 0.5");
+        Assert.Equal(fastBeepStart, game.Field<double>(beep, "startedAt"));
+        game.Run("wait 1");
         Assert.False(bomb.activeSelf);
         Assert.Contains("blast", game.Output);
         Assert.NotNull(game.Object("BlastEffect(Clone)"));
@@ -56,26 +60,38 @@ public class BombTests
     [Fact]
     public void HeldDefuseStopsTheEnemyBombAndAnEarlyReleaseDoesNot()
     {
-        GameScene game = GameScene.Landed("PlayerBomb", "Enemy1", "Enemy2").Run("call EnemyBomb ShowButton true");
-        PlantedBombBehaviour bomb = game.Get<PlantedBombBehaviour>("EnemyBomb");
-        Assert.True(game.Object("DefuseButton").activeSelf);
-        game.Run("call HUD OnDefuseButtonClick true", "wait 3", "call HUD OnDefuseButtonClick false", "wait 0.1");
-        Assert.False(bomb.isDefuse);
-        Assert.False(game.Object("DefusePopup").activeSelf);
+        int defused = 0;
+        RFPSUIController.ButtonClick onDefused = () => defused++;
+        RFPSUIController.OnBombDefused += onDefused;
+        try
+        {
+            GameScene game = GameScene.Landed("PlayerBomb", "Enemy1", "Enemy2").Run("call EnemyBomb ShowButton true");
+            PlantedBombBehaviour bomb = game.Get<PlantedBombBehaviour>("EnemyBomb");
+            Assert.True(game.Object("DefuseButton").activeSelf);
+            game.Run("call HUD OnDefuseButtonClick true", "wait 3", "call HUD OnDefuseButtonClick false", "wait 0.1");
+            Assert.False(bomb.isDefuse);
+            Assert.False(game.Object("DefusePopup").activeSelf);
 
-        game.Run("call HUD OnDefuseButtonClick true", "wait 5");
-        Assert.Equal("Defusing Bomb 50 %", game.Text("DefuseText"));
-        game.Run("wait 5.1");
-        Assert.True(bomb.isDefuse);
-        Assert.False(bomb.isPlanted);
-        Assert.True(game.Get<AudioSource>("EnemyBomb").mute);
-        Assert.False(game.Object("EnemyBombLight").activeSelf);
-        Assert.False(game.Object("DefuseButton").activeSelf);
-        Assert.Equal("Bomb Has Been Defused !", game.Text("DefuseText"));
-        game.Run("wait 20");
-        Assert.True(bomb.gameObject.activeSelf);
-        Assert.False(game.Object("Timer").activeSelf);
-        Assert.DoesNotContain("blast", game.Output);
+            // Released and pressed again within one frame: the progress starts over, on one chain.
+            game.Run("call HUD OnDefuseButtonClick true", "wait 1", "call HUD OnDefuseButtonClick false", "call HUD OnDefuseButtonClick true", "wait 5");
+            Assert.Equal("Defusing Bomb 50 %", game.Text("DefuseText"));
+            game.Run("wait 5.1");
+            Assert.True(bomb.isDefuse);
+            Assert.False(bomb.isPlanted);
+            Assert.True(game.Get<AudioSource>("EnemyBomb").mute);
+            Assert.False(game.Object("EnemyBombLight").activeSelf);
+            Assert.False(game.Object("DefuseButton").activeSelf);
+            Assert.Equal("Bomb Has Been Defused !", game.Text("DefuseText"));
+            Assert.Equal(1, defused);
+            game.Run("wait 20");
+            Assert.True(bomb.gameObject.activeSelf);
+            Assert.False(game.Object("Timer").activeSelf);
+            Assert.DoesNotContain("blast", game.Output);
+        }
+        finally
+        {
+            RFPSUIController.OnBombDefused -= onDefused;
+        }
     }
 
     [Fact]

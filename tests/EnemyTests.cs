@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Belderix.AI;
 using UnityEngine;
 using Xunit;
@@ -115,6 +116,12 @@ public class EnemyTests
             counts.Add(drops.Count);
         }
         Assert.Equal(2, counts.Count);
+
+        // A list of one type repeated drops that type once, however many drops are drawn.
+        GameScene repeated = GameScene.Landed("EnemyBomb", "Enemy2").Run("set Enemy1 onDeathDropList[1] Drinks", "set Enemy1 onDeathDropList[2] Drinks");
+        UnityEngine.Random.InitState(0);
+        Assert.True(Task.Run(() => repeated.Run("call Enemy1 ApplyDamage 100 Enemy1 Player", "wait 0.02")).Wait(10000));
+        Assert.Equal("PickupDrinks", Assert.Single(Engine.Objects, o => o.name.StartsWith("Pickup") && o.transform.parent == null).name);
     }
 
     [Fact]

@@ -74,7 +74,8 @@ public class HudTests
         GameScene game = new GameScene("wait 0.1", "call GameController EnemyKilled");
         Assert.Equal("01", game.Text("KillCountOther"));
         Assert.True(game.Object("KillPanel").activeSelf);
-        game.Run("call GameController EnemyKilled");
+        // The other text left unassigned, as the Inspector may leave it.
+        game.Run("set HUD killCountTextother null", "call GameController EnemyKilled");
         Assert.Equal("02 Killed", game.Text("KillCount"));
         Assert.False(game.Object("KillPanel").activeSelf);
     }
@@ -107,6 +108,14 @@ public class HudTests
         Assert.Equal("1", game.Text("FailedKillCount"));
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("Ads: game failed", game.Output);
+
+        // In a scene without the ads manager, the menu button still loads the main menu.
+        AdsManager.Instance = null;
+        int rateUs = GameFailed.rateusCount;
+        game.Run("click FailedMenu", "wait 0.1");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Equal(rateUs + 1, GameFailed.rateusCount);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

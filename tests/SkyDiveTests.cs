@@ -67,6 +67,14 @@ public class SkyDiveTests
     }
 
     [Fact]
+    public void LandingWithoutAMiniMapStillTurnsTheSoldierOn()
+    {
+        GameScene game = new GameScene("set GameController miniMap null", "wait 25", "click JumpButton", "wait 0.5", "click ParachuteButton", "wait 40");
+        Assert.Contains("landed", game.Output);
+        Assert.True(game.Object("Player").activeSelf);
+    }
+
+    [Fact]
     public void DiveWithoutTheParachuteFailsTheMissionAndARestartPlaysTheMusic()
     {
         GameScene game = new GameScene("wait 25", "click JumpButton", "wait 5");
@@ -93,6 +101,8 @@ public class SkyDiveTests
         Animator animator = game.Get<Animator>("SkyDiver");
         Assert.Equal(1f, animator.GetFloat("X"));
         Assert.Equal(0.5f, animator.GetFloat("Y"));
+        game.Run("wait 0.02");
+        Assert.Equal(0.25f, game.Field<float>(game.Get<Diver>("SkyDiver"), "horizontalValue"));
         float turned = (game.Object("SkyDiver").transform.eulerAngles.y - heading + 360) % 360;
         Assert.InRange(turned, 5f, 90f);
     }

@@ -115,7 +115,8 @@ namespace BombPlanting
             reminderTime = bombExplosionTime - currentTime;
             RfpsGameController.Instance.uiController.ShowTimerText(reminderTime);
 
-            if (reminderTime <= 3)
+            // The fast beep starts once, on the first pass of the last 3 seconds, and plays through.
+            if (reminderTime <= 3 && audioSource.clip != fastBeepSound)
             {
                 PlayBeepSound(true);
             }

@@ -53,13 +53,12 @@ namespace Inventoryy
         {
             Details temp = getCurrentDetail(type);
             if (temp != null) {
-                // Subtracts first; purchased items add the amount back below, so their stock never
-                // runs down.
-                temp.ammount -= ammount;
+                // Purchased items are not subtracted, so their stock never runs down, with or
+                // without a slot.
+                temp.ammount -= temp.purchased ? 0 : ammount;
 
                 if (temp.inventoryItem) {
                     if (temp.purchased) {
-                        temp.ammount += ammount;
                         temp.picked = true;
                         ///opne purchased ... for free
                     } else if (!temp.purchased && temp.picked && temp.ammount <= 0) {

@@ -99,7 +99,9 @@ namespace SelnoRel
         {
 			Time.timeScale = 1f;
 			RfpsSoundController.Instance.PlaySound(RfpsSoundController.SoundType.Click);
-			AdsManager.Instance.OnReplayButton ();
+			if (AdsManager.Instance != null) {
+				AdsManager.Instance.OnReplayButton ();
+			}
 			rateusCount++;
             Application.LoadLevel("MainMenu");
 

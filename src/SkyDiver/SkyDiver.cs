@@ -223,7 +223,7 @@ namespace SkyDiver
         public void ChangeCamerPosition( Transform point)
         {
             StopCoroutine("CameraSpeed");
-            StartCoroutine(CameraSpeed(3));
+            StartCoroutine("CameraSpeed", 3f);
 
             autoCam.transform.position = point.position;
             autoCam.transform.LookAt(airplaneControls.transform);
@@ -232,6 +232,9 @@ namespace SkyDiver
         }
         IEnumerator Controller()
         {
+            // The loop steps once a frame, so its continuous pushes are scaled to the frame's share
+            // of a physics step, and the push per second is the same at any frame rate.
+            float stepShare = Time.deltaTime / Time.fixedDeltaTime;
 
             switch (currentState)
             {
@@ -249,7 +252,7 @@ namespace SkyDiver
 
                     rb.isKinematic = false;
                     StopCoroutine("CameraSpeed");
-                    StartCoroutine(CameraSpeed(5));
+                    StartCoroutine("CameraSpeed", 5f);
                     SetTarget(freeFallCameraIndex);
                     JumpAniamtion(true);
                     transform.SetParent(airplaneControls.transform.parent);
@@ -279,8 +282,8 @@ namespace SkyDiver
 
                     if (!isOnGround)
                     {
-                        rb.AddForce(transform.forward * (rb.mass * (freeFallForce)));
-                        rb.AddForce(-transform.up * (rb.mass * (freeFallForce)));
+                        rb.AddForce(transform.forward * (rb.mass * (freeFallForce)) * stepShare);
+                        rb.AddForce(-transform.up * (rb.mass * (freeFallForce)) * stepShare);
                     }
                     else
                     {
@@ -313,19 +316,19 @@ namespace SkyDiver
                         {
                             // Near the ground the descent push drops to a fifth. verticalSpeed 1.4
                             // gives 0.28 × mass instead of 1.4 × mass.
-                            rb.AddForce(-transform.up * (rb.mass * verticalSpeed / 5));
+                            rb.AddForce(-transform.up * (rb.mass * verticalSpeed / 5) * stepShare);
                             // This switch to the focus camera happens once, because SetTarget
                             // changes cameraFollowIndex.
                             if (cameraFollowIndex == parachuteCameraIndex)
                             {
                                 StopCoroutine("CameraSpeed");
-                                StartCoroutine(CameraSpeed(5));
+                                StartCoroutine("CameraSpeed", 5f);
                                 SetTarget(focusCameraIndex);
                             }
                         }
                         else
                         {
-                            rb.AddForce(-transform.up * (rb.mass * verticalSpeed));
+                            rb.AddForce(-transform.up * (rb.mass * verticalSpeed) * stepShare);
 
                         }
 
@@ -344,7 +347,7 @@ namespace SkyDiver
                             if (rb.useGravity) { rb.useGravity = false; }
                             // With no forward stick horizontalValue is 0.25, so with
                             // horizontalSpeed 8 the push is 0.25 × 5 × 8 = 10 × mass.
-                            rb.AddForce(transform.forward * (rb.mass * horizontalValue) * 5 * horizontalSpeed);
+                            rb.AddForce(transform.forward * (rb.mass * horizontalValue) * 5 * horizontalSpeed * stepShare);
                         }
                         else { rb.useGravity = true; }
                     }
@@ -448,13 +451,13 @@ namespace SkyDiver
             xValue = Mathf.Lerp(xValue, x, Time.deltaTime / 3);
             yValue = Mathf.Lerp(yValue, y, Time.deltaTime / 3);
 
-            // Forward stick sets thrust, pulling back removes it, and exactly zero gives a 0.25
-            // cruise value.
-            if (yValue > 0)
+            // Forward stick sets thrust, pulling back removes it, and a centred stick gives a 0.25
+            // cruise value. The stick itself tells centred, as the smoothed value never gets to 0.
+            if (y != 0 && yValue > 0)
             {
                 horizontalValue = yValue;
             }
-            else if (yValue < 0)
+            else if (y != 0 && yValue < 0)
             {
                 horizontalValue = 0;
             }
@@ -555,7 +558,7 @@ namespace SkyDiver
         }
         /// <summary>
         /// Jitters the camera by up to shakeAmount units around originalPos for shakeDuration
-        /// seconds.
+        /// seconds, then puts it back there.
         /// </summary>
         IEnumerator ShakeCameraControl()
         {
@@ -567,6 +570,10 @@ namespace SkyDiver
             {
                 StopCoroutine(ShakeCameraControl());
                 StartCoroutine(ShakeCameraControl());
+            }
+            else
+            {
+                cameraTransform.localPosition = originalPos;
             }
         }
 
@@ -608,7 +615,7 @@ namespace SkyDiver
             LerpParachuteScale();
             CameraLookAt(false, index);
             StopCoroutine("CameraSpeed");
-            StartCoroutine(CameraSpeed(1));
+            StartCoroutine("CameraSpeed", 1f);
             autoCam.m_Target = cameraFollowTransform[index];
             StopCoroutine("SwitchCameraWait");
         }
@@ -648,13 +655,13 @@ namespace SkyDiver
         #region Next Controller
         /// <summary>
         /// Runs from ScreenFader.Switch after a successful landing. The minimap switches only when
-        /// an RfpsGameController exists.
+        /// an RfpsGameController exists and a minimap is assigned.
         /// </summary>
         void SwitchControls()
         {
             SelnoRel.ScreenFader.Switch -= SwitchControls;
             //Minimap Player
-            if (RfpsGameController.Instance)
+            if (RfpsGameController.Instance && SelnoRel.GameController.Instance.miniMap)
             {
                 SelnoRel.GameController.Instance.miniMap.SetPlayer(SelnoRel.PlayerType.Soldier, RfpsGameController.Instance.fpsPlayer.gameObject);
             }

@@ -39,8 +39,10 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         [NonSerialized] bool playing;
+        /// <summary>Play starts the clip over from its beginning.</summary>
+        [NonSerialized] double startedAt;
 
-        public void Play() => playing = clip != null;
+        public void Play() { playing = clip != null; startedAt = Engine.time; }
         public void Pause() => playing = false;
         /// <summary>Heard once over the clip; nothing is kept.</summary>
         public void PlayOneShot(AudioClip oneShot) { }

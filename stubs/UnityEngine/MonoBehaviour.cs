@@ -44,15 +44,20 @@ namespace UnityEngine
         /// <summary>Runs at once up to the first yield. A routine can't start on an inactive object.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
 
-        public Coroutine StartCoroutine(string methodName)
+        public Coroutine StartCoroutine(string methodName) => StartByName(methodName);
+
+        /// <summary>By name with one argument; StopCoroutine(methodName) stops it.</summary>
+        public Coroutine StartCoroutine(string methodName, object value) => StartByName(methodName, value);
+
+        Coroutine StartByName(string methodName, params object[] values)
         {
-            MethodInfo method = Engine.FindMethod(GetType(), methodName, 0);
+            MethodInfo method = Engine.FindMethod(GetType(), methodName, values.Length);
             if (method == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return Begin((IEnumerator)method.Invoke(this, null), methodName);
+            return Begin((IEnumerator)method.Invoke(this, values), methodName);
         }
 
         Coroutine Begin(IEnumerator routine, string methodName)

@@ -474,9 +474,8 @@ namespace Belderix.AI
         }
 
         /// <summary>
-        /// Returns maxLenght distinct entries picked at random from onDeathDropList. The loop only
-        /// ends once that many different values have been found, so the list must hold at least
-        /// maxLenght distinct entries.
+        /// Returns maxLenght distinct entries picked at random from onDeathDropList, or every
+        /// distinct entry when the list holds fewer, so the loop always ends.
         /// </summary>
         List<InventoryType> getRandomList(int maxLenght)
         {
@@ -484,6 +483,7 @@ namespace Belderix.AI
             {
                 Debug.LogError("Update Death drop list or minimize your lenght");
             }
+            maxLenght = Mathf.Min(maxLenght, new HashSet<InventoryType>(onDeathDropList).Count);
 
             List<InventoryType> targetList = new List<InventoryType>();
 
