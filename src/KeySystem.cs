@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class KeySystem : MonoBehaviour
 {
-    public delegate void System(bool isUnlcok);
+    public delegate void System(bool isUnlock);
     public static event System Unlock;
 
     /// <summary>

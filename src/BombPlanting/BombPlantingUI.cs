@@ -64,7 +64,7 @@ namespace BombPlanting
             }
             yield return new WaitForSeconds(fadeDelay);
             // Runs while the screen is fully covered, after fadeDelay.
-            FadeOject();
+            FadeObject();
             for (float i = 1.0f; i >= 0; i-=Time.deltaTime/ fadeSpeed){
                 fadeImage.color = new Color(fadeColor.r, fadeColor.g, fadeColor.b, i);
                 yield return null;
@@ -72,7 +72,7 @@ namespace BombPlanting
             fadeImage.gameObject.SetActive(false);
             fadeRoutine = null;
         }
-        void FadeOject()
+        void FadeObject()
         {
             BombPlantingController.Instance.Settings(false);
         }

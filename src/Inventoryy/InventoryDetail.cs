@@ -23,11 +23,11 @@ namespace Inventoryy
                 temp.picked = true;
                 temp.ammount += ammount;
                 if (temp.inventoryItem) {
-                    UnityEngine.UI.Button b1 = temp.inventoryItem.GetComponent<UnityEngine.UI.Button>();
-                    if (b1) {
+                    UnityEngine.UI.Button button = temp.inventoryItem.GetComponent<UnityEngine.UI.Button>();
+                    if (button) {
                         temp.inventoryItem.gameObject.SetActive(temp.picked);
-                        b1.interactable = temp.picked;
-                        b1.gameObject.transform.SetAsFirstSibling();
+                        button.interactable = temp.picked;
+                        button.gameObject.transform.SetAsFirstSibling();
                     }
 
                     temp.inventoryItem.SetDetail(temp);

@@ -80,13 +80,13 @@ namespace SkyDiver
 
             // A random pick may land on an active or empty entry and do nothing. Only activations
             // count toward index, so filling the lobby takes a random number of ticks.
-            int plyyId = UnityEngine.Random.Range(0, players.Count);
+            int playerIndex = UnityEngine.Random.Range(0, players.Count);
 
-            if (plyyId < players.Count)
+            if (playerIndex < players.Count)
             {
-                if (players[plyyId].player && !players[plyyId].player.activeInHierarchy)
+                if (players[playerIndex].player && !players[playerIndex].player.activeInHierarchy)
                 {
-                    players[plyyId].player.SetActive(true);
+                    players[playerIndex].player.SetActive(true);
                     index++;
                 }
             }

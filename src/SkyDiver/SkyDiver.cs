@@ -188,18 +188,18 @@ namespace SkyDiver
                 autoCam.SetTarget(cameraFollowTransform[index]);
             }
         }
-        IEnumerator CameraSpeed(float speedMutiply)
+        IEnumerator CameraSpeed(float speedMultiply)
         {
             float speed = .1f;
             isSpeedLerp = true;
 
-            // Ramps AutoCam move and turn speed from 0.1 up to cameraMoveSpeed at speedMutiply per
+            // Ramps AutoCam move and turn speed from 0.1 up to cameraMoveSpeed at speedMultiply per
             // second. With 15 and a multiplier of 3 that takes about 5 s. Afterwards both are set
             // to their configured values. While the ramp runs, isSpeedLerp keeps the Parachute
             // state from overriding move speed.
             while (speed < cameraMoveSpeed)
             {
-                speed += Time.deltaTime * speedMutiply;
+                speed += Time.deltaTime * speedMultiply;
                 autoCam.m_MoveSpeed = speed;
                 autoCam.m_TurnSpeed = speed;
 
@@ -254,7 +254,7 @@ namespace SkyDiver
                     StopCoroutine("CameraSpeed");
                     StartCoroutine("CameraSpeed", 5f);
                     SetTarget(freeFallCameraIndex);
-                    JumpAniamtion(true);
+                    JumpAnimation(true);
                     transform.SetParent(airplaneControls.transform.parent);
                     // Forces scale with mass, so the push is the same for any diver mass. With
                     // jumpForce 8 that is 800 × mass forward and 160 × mass downward, applied on
@@ -439,7 +439,7 @@ namespace SkyDiver
             if (rb)
             {
                 currentState = States.OpenParachute;
-                JumpAniamtion(false);
+                JumpAnimation(false);
             }
         }
         /// <summary>
@@ -491,11 +491,11 @@ namespace SkyDiver
         }
 
         #region Animation
-        private void JumpAniamtion(bool isJump)
+        private void JumpAnimation(bool isJump)
         {
             anim.SetBool(jumpString, isJump);
         }
-        private void ParachuteAniamtion(bool isParachute)
+        private void ParachuteAnimation(bool isParachute)
         {
             anim.SetBool(parachuteString, isParachute);
         }
@@ -610,7 +610,7 @@ namespace SkyDiver
         {
             autoCam.m_MoveSpeed = 0;
             CameraLookAt(true, freeFallCameraIndex);
-            ParachuteAniamtion(true);
+            ParachuteAnimation(true);
             yield return new WaitForSeconds(wait);
             LerpParachuteScale();
             CameraLookAt(false, index);

@@ -144,7 +144,7 @@ namespace Belderix.AI
                 return true;
             }
 
-            return player.gameObject.activeInHierarchy && getPlayerDistnce() <= alertDistance;
+            return player.gameObject.activeInHierarchy && getPlayerDistance() <= alertDistance;
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Belderix.AI
         /// </summary>
         public bool IsDetectEnemy()
         {
-            if (getPlayerDistnce() > fireRange)
+            if (getPlayerDistance() > fireRange)
             {
                 return false;
             }
@@ -176,7 +176,7 @@ namespace Belderix.AI
             return false;
         }
 
-        public float getPlayerDistnce()
+        public float getPlayerDistance()
         {
             return Vector3.Distance(transform.position, player.position);
         }
@@ -245,7 +245,7 @@ namespace Belderix.AI
         /// <summary>
         /// A point on the start height within patrolRadius of where the enemy started.
         /// </summary>
-        public Vector3 GetRandomPositon()
+        public Vector3 GetRandomPosition()
         {
             Vector3 offset = Random.insideUnitSphere * patrolRadius;
             return new Vector3(startPosition.x + offset.x, startPosition.y, startPosition.z + offset.z);
@@ -292,7 +292,7 @@ namespace Belderix.AI
 
             if (hasknife)
             {
-                if (getPlayerDistnce() > knifeRange)
+                if (getPlayerDistance() > knifeRange)
                 {
                     currentState = State.RELOAD;
                     return;

@@ -23,7 +23,7 @@ namespace Belderix.AI
         [SerializeField]
         private List<GameObject> bodyParts;
 
-        Vector3 startPostion;
+        Vector3 startPosition;
         Vector3 endPosition;
         GameObject dead;
         bool isValueSet = false;
@@ -146,7 +146,7 @@ namespace Belderix.AI
                         currentState = State.CHASE;
                         SetAgentPosition(player.position, false);
                     }
-                    else if (!hasknife && IsAlert() && getPlayerDistnce() < knifeDistance)
+                    else if (!hasknife && IsAlert() && getPlayerDistance() < knifeDistance)
                     {
                         SelectKnife();
                         yield return new WaitForSeconds(1f);
@@ -193,7 +193,7 @@ namespace Belderix.AI
 
                     // A grenade is thrown only when the player is beyond knife range (4 units), so
                     // the enemy is not caught in its own blast.
-                    if (useGrenadeInCover && getPlayerDistnce() > knifeDistance)
+                    if (useGrenadeInCover && getPlayerDistance() > knifeDistance)
                     {
                         currentState = State.GRENADE;
                     }
@@ -255,7 +255,7 @@ namespace Belderix.AI
                 print("Death");
                 // When the loop ends, the enemy walks to a random position and stops its run
                 // animation there.
-                SetAgentPosition(GetRandomPositon(), false);
+                SetAgentPosition(GetRandomPosition(), false);
 
                 yield return new WaitUntil(() => IsReached());
 
@@ -277,7 +277,7 @@ namespace Belderix.AI
                     print("Idle");
                     Idle();
                     agent.enabled = true;
-                    SetAgentPosition(GetRandomPositon(), true);
+                    SetAgentPosition(GetRandomPosition(), true);
 
                     currentState = State.PETROL;
                     break;
@@ -294,7 +294,7 @@ namespace Belderix.AI
                     }
                     else
                     {
-                        SetAgentPosition(GetRandomPositon(), true);
+                        SetAgentPosition(GetRandomPosition(), true);
                     }
 
                     break;
@@ -313,7 +313,7 @@ namespace Belderix.AI
                         SetAgentPosition(player.position, false);
                         currentState = State.CHASE;
                     }
-                    else if (!hasknife && IsAlert() && getPlayerDistnce() < knifeDistance)
+                    else if (!hasknife && IsAlert() && getPlayerDistance() < knifeDistance)
                     {
                         SelectKnife();
                         yield return new WaitForSeconds(1f);
@@ -365,7 +365,7 @@ namespace Belderix.AI
                     {
                         // An enemy holding a knife moves to a random point and switches to its
                         // previous weapon, then aims again once it arrives.
-                        SetAgentPosition(GetRandomPositon(), true);
+                        SetAgentPosition(GetRandomPosition(), true);
 
                         PrevWeapon();
                         yield return new WaitForSeconds(1f);
@@ -474,22 +474,22 @@ namespace Belderix.AI
         }
 
         /// <summary>
-        /// Returns maxLenght distinct entries picked at random from onDeathDropList, or every
+        /// Returns maxLength distinct entries picked at random from onDeathDropList, or every
         /// distinct entry when the list holds fewer, so the loop always ends.
         /// </summary>
-        List<InventoryType> getRandomList(int maxLenght)
+        List<InventoryType> getRandomList(int maxLength)
         {
-            if (maxLenght >= onDeathDropList.Count)
+            if (maxLength >= onDeathDropList.Count)
             {
                 Debug.LogError("Update Death drop list or minimize your lenght");
             }
-            maxLenght = Mathf.Min(maxLenght, new HashSet<InventoryType>(onDeathDropList).Count);
+            maxLength = Mathf.Min(maxLength, new HashSet<InventoryType>(onDeathDropList).Count);
 
             List<InventoryType> targetList = new List<InventoryType>();
 
             targetList.Clear();
 
-            while (targetList.Count < maxLenght)
+            while (targetList.Count < maxLength)
             {
                 InventoryType value = onDeathDropList[Random.Range(0, onDeathDropList.Count)];
                 // Repeated draws are skipped, so each item type drops at most once.
@@ -510,7 +510,7 @@ namespace Belderix.AI
                 if (!isValueSet)
                 {
                     isValueSet = true;
-                    startPostion = this.healthText.transform.localPosition;
+                    startPosition = this.healthText.transform.localPosition;
                     // The text rises one unit along its own up axis, measured from where it was
                     // first placed.
                     endPosition = this.healthText.transform.localPosition + this.healthText.transform.up;
@@ -530,7 +530,7 @@ namespace Belderix.AI
             // rate. At 60 fps that is roughly 60 steps.
             for (float i = 0; i <= 1; i += Time.deltaTime)
             {
-                this.healthText.transform.localPosition = Vector3.Lerp(startPostion, endPosition, i);
+                this.healthText.transform.localPosition = Vector3.Lerp(startPosition, endPosition, i);
                 // Each step waits for the end of the frame, so the move is drawn before the next
                 // step.
                 yield return new WaitForEndOfFrame();
