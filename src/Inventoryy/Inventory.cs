@@ -181,8 +181,7 @@ namespace Inventoryy
 
         private float getUse_AddAmmount()
         {
-            float ammount = itemDetail.detail.ammount;
-            return ammount;
+            return itemDetail.detail.ammount;
         }
 
         private string getSKU()

@@ -7,7 +7,7 @@ namespace Inventoryy
     /// Asset data, so changes made during play stay in the asset's Details rather than in any one
     /// scene.
     /// </summary>
-    [CreateAssetMenuAttribute(fileName = "InventoryDetail", menuName = "InventoryDetail",
+    [CreateAssetMenu(fileName = "InventoryDetail", menuName = "InventoryDetail",
         order = 5)]
     public class InventoryDetail : ScriptableObject
     {

@@ -144,14 +144,12 @@ namespace Inventoryy
         /// </summary>
         private PlayerItem GetCurrentItem(InventoryType _type)
         {
-            PlayerItem tempItem = null;
             foreach (var item in itemsList) {
                 if (item.type.Equals(_type)) {
-                    tempItem = item;
-                    return tempItem;
+                    return item;
                 }
             }
-            return tempItem;
+            return null;
         }
 
         /// <summary>

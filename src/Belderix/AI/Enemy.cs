@@ -32,7 +32,7 @@ namespace Belderix.AI
         #region Hitpoint
 
         [SerializeField]
-        [SpaceAttribute]
+        [Space]
         [Header("--------Health && Damage------")]
         float maxHealth = 100;
 
