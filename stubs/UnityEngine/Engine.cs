@@ -311,8 +311,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour b)
                 {
                     if (b.awoken && b.isEnabled) Send(b, "OnDisable");
-                    foreach (Coroutine r in routines)
-                        if (r.owner == (object)b) r.stopped = true;
+                    b.StopAllCoroutines();
                 }
             }
         }
@@ -380,8 +379,7 @@ namespace UnityEngine
                 {
                     if (b.awoken && b.isEnabled && c.gameObject.activeInHierarchy) Send(b, "OnDisable");
                     if (b.awoken) Send(b, "OnDestroy");
-                    foreach (Coroutine r in routines)
-                        if (r.owner == (object)b) r.stopped = true;
+                    b.StopAllCoroutines();
                 }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
