@@ -9,6 +9,9 @@ public class EnemyTests
 {
     static FPSPlayer Player(GameScene game) => game.Get<FPSPlayer>("Player");
 
+    /// <summary>The pickups a dead enemy has dropped, not the arena's own.</summary>
+    static IEnumerable<GameObject> Drops() => Engine.Objects.Where(o => o.name.StartsWith("Pickup") && o.transform.parent == null);
+
     [Fact]
     public void StationaryEnemyTakesCoverAndFiresAtThePlayer()
     {
@@ -110,7 +113,7 @@ public class EnemyTests
             GameScene game = GameScene.Landed("EnemyBomb", "Enemy2");
             UnityEngine.Random.InitState(seed);
             game.Run("call Enemy1 ApplyDamage 100 Enemy1 Player", "wait 0.02");
-            List<string> drops = Engine.Objects.Where(o => o.name.StartsWith("Pickup") && o.transform.parent == null).Select(o => o.name).ToList();
+            List<string> drops = Drops().Select(o => o.name).ToList();
             Assert.InRange(drops.Count, 1, 2);
             Assert.Equal(drops.Count, drops.Distinct().Count());
             counts.Add(drops.Count);
@@ -121,7 +124,7 @@ public class EnemyTests
         GameScene repeated = GameScene.Landed("EnemyBomb", "Enemy2").Run("set Enemy1 onDeathDropList[1] Drinks", "set Enemy1 onDeathDropList[2] Drinks");
         UnityEngine.Random.InitState(0);
         Assert.True(Task.Run(() => repeated.Run("call Enemy1 ApplyDamage 100 Enemy1 Player", "wait 0.02")).Wait(10000));
-        Assert.Equal("PickupDrinks", Assert.Single(Engine.Objects, o => o.name.StartsWith("Pickup") && o.transform.parent == null).name);
+        Assert.Equal("PickupDrinks", Assert.Single(Drops()).name);
     }
 
     [Fact]
